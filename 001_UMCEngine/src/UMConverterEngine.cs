@@ -100,7 +100,8 @@ namespace UMCEngine
         /// <returns>True if the UM abbreviation exists in the UMLibrary.</returns>
         public bool UMExists(string umAbbreviation)
         {
-            throw new Exception("The method or operation is not implemented.");
+            try { return this.UMLibrary.GetCategoryOfUnit(umAbbreviation) != null; }
+            catch (System.Collections.Generic.KeyNotFoundException) { return false; }
         }
         #endregion
     }
