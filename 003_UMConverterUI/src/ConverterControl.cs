@@ -566,15 +566,16 @@ namespace UMConverter.UI
         }
 
         /// <summary>
-        /// Adding through a ListViewItemCollection built on a list view adds to that list's Items.
+        /// The rows are added to each list's own Items (a new ListViewItemCollection on a list view is
+        /// a separate collection under Mono).
         /// lvTo's third subitem is the result cell that FillResults writes.
         /// </summary>
         private void InitListViews()
         {
             for (int i = 0; i < _catUnits.Length; i++)
             {
-                ListView.ListViewItemCollection lvFromItems = new ListView.ListViewItemCollection(lvFrom);
-                ListView.ListViewItemCollection lvToItems = new ListView.ListViewItemCollection(lvTo);
+                ListView.ListViewItemCollection lvFromItems = lvFrom.Items;
+                ListView.ListViewItemCollection lvToItems = lvTo.Items;
                 
                 UMCEngine.Unit unit = _catUnits[i];
                 if (Options.FromUMSystemFilter == UMSystem.All || Options.FromUMSystemFilter == unit.UMSystem)
@@ -630,7 +631,7 @@ namespace UMConverter.UI
 
             for (int i = 0; i < _catUnits.Length; i++)
             {
-                ListView.ListViewItemCollection lvFromItems = new ListView.ListViewItemCollection(lvFrom);
+                ListView.ListViewItemCollection lvFromItems = lvFrom.Items;
 
                 UMCEngine.Unit unit = _catUnits[i];
                 if (Options.FromUMSystemFilter == UMSystem.All || Options.FromUMSystemFilter == unit.UMSystem)
@@ -673,7 +674,7 @@ namespace UMConverter.UI
 
             for (int i = 0; i < _catUnits.Length; i++)
             {
-                ListView.ListViewItemCollection lvToItems = new ListView.ListViewItemCollection(lvTo);
+                ListView.ListViewItemCollection lvToItems = lvTo.Items;
 
                 UMCEngine.Unit unit = _catUnits[i];
                 if (Options.ToUMSystemFilter == UMSystem.All || Options.ToUMSystemFilter == unit.UMSystem)

@@ -49,6 +49,19 @@ namespace UMConverter.UI
 
         private Excel.Application _xlApp;
 
+        /// <summary>
+        /// The host's Excel application; its SheetChange keeps a Cell input up to date.
+        /// </summary>
+        public Excel.Application ExcelApplication
+        {
+            get { return _xlApp; }
+            set
+            {
+                _xlApp = value;
+                _xlApp.SheetChange += this._xlApp_SheetChange;
+            }
+        }
+
         #endregion
 
         #region Private functions
@@ -346,6 +359,11 @@ namespace UMConverter.UI
         {
             double value = (double)_xlApp.get_Range(range, _missingParam).Value;
             return value;
+        }
+
+        private Excel.Range GetRange(string range)
+        {
+            return _xlApp.get_Range(range, _missingParam);
         }
 
         public void PutFormula()

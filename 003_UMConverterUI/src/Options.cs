@@ -23,9 +23,9 @@ namespace UMConverter.UI
                                 "Entropy", "Mass flow", "Volume flow", "Entropic flow", "Enthalpic flow", "Thermal conductivity",
                                 "Dynamic viscosity", "Electric current", "Luminous intensity"});
         
-        private static UMSystem _toUMSystemFilter = UMSystem.General;
+        private static UMSystem _toUMSystemFilter = UMSystem.All;
 
-        private static UMSystem _fromUMSystemFilter = UMSystem.General;
+        private static UMSystem _fromUMSystemFilter = UMSystem.All;
         
         public static void ReadUserOptions()
         {
