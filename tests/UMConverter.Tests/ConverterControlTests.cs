@@ -97,10 +97,8 @@ namespace UMConverter.Tests
         [Fact]
         public void FindDialog_NarrowsByTextWithinTheFilter_AndTheFoundUnitIsSelected()
         {
-            Globals.AllCategoriesUnitsList = new SortedList<string, Unit>();
-            foreach (UMCategory category in _engine.GetUMCategories())
-                foreach (Unit unit in category.Units)
-                    Globals.AllCategoriesUnitsList.Add(unit.Abbreviation, unit);
+            using (UMConverterDialog dialog = new UMConverterDialog())
+                dialog.Init(new Excel.Application());
 
             using (FindDialog find = new FindDialog())
             {
