@@ -118,7 +118,8 @@ namespace UMConverter.UI
             catch(Exception) {}
             finally
             {
-                streamWriter.Close();
+                if (streamWriter != null)
+                    streamWriter.Close();
             }
         }
 

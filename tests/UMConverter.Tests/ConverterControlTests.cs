@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO.IsolatedStorage;
 using System.Linq;
 using System.Reflection;
+using System.Security.Policy;
 using System.Windows.Forms;
 using UMCEngine;
 using UMConverter.UI;
@@ -92,6 +94,20 @@ namespace UMConverter.Tests
             Options.ReadUserOptions();
             Assert.Equal(UMSystem.Metric, Options.FromUMSystemFilter);
             Assert.Equal(UMSystem.English, Options.ToUMSystemFilter);
+
+            // A folder in the file's place: the options file can't be created, and saving fails quietly.
+            IsolatedStorageFile store = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Assembly,
+                null, null, typeof(Options).Assembly.Evidence, typeof(Url));
+            store.DeleteFile("UMConverterUserOptions_11.dat");
+            store.CreateDirectory("UMConverterUserOptions_11.dat");
+            try
+            {
+                Options.WriteUserOptions();
+            }
+            finally
+            {
+                store.DeleteDirectory("UMConverterUserOptions_11.dat");
+            }
         }
 
         [Fact]
