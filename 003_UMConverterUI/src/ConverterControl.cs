@@ -842,6 +842,7 @@ namespace UMConverter.UI
                     // notifica evento
                     OnFindUMInvoked(unit, false);
             }
+            findDialog.Dispose();
         }
 
         private void btnFindTo_Click(object sender, EventArgs e)
@@ -855,6 +856,7 @@ namespace UMConverter.UI
                     // notifica evento
                     OnFindUMInvoked(unit, true);
             }
+            findDialog.Dispose();
         }
 
         // default event handlers
