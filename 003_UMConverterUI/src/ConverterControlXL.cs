@@ -291,6 +291,7 @@ namespace UMConverter.UI
                 }
                 catch
                 {
+                    this.txtNumInput.Text = "";
                 }
 
             }
@@ -334,6 +335,7 @@ namespace UMConverter.UI
                 }
                 catch
                 {
+                    txtNumInput.Text = "";
                 }
                 this.FillResults(false);
             }
@@ -381,7 +383,7 @@ namespace UMConverter.UI
                 }
                 catch (Exception ex)
                 {
-                    Console.WriteLine(ex.ToString());
+                    MessageBox.Show(ex.Message);
                 }
             }
         }
