@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using System.IO;
 using System.Reflection;
@@ -71,8 +72,8 @@ namespace UMCEngine
             try
             {
                 // Returns null if the resource name is not found, and Load then throws.
-                Stream fileStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName);
-                this._unitsDoc.Load(fileStream);
+                using (Stream fileStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName))
+                    this._unitsDoc.Load(fileStream);
                 this.Load(this._unitsDoc);
             }
             catch (Exception exception)
@@ -135,8 +136,8 @@ namespace UMCEngine
                     um = new Unit();
                     um.Name = XMLHelper.GetNodeAttribute(unitNode, "name");
                     um.Abbreviation = XMLHelper.GetNodeAttribute(unitNode, "abbreviation");
-                    um.MultiplyCoef = Convert.ToDouble(XMLHelper.GetNodeAttribute(unitNode, "multiplyCoef"));
-                    um.AddCoef = Convert.ToDouble(XMLHelper.GetNodeAttribute(unitNode, "addCoef"));
+                    um.MultiplyCoef = Convert.ToDouble(XMLHelper.GetNodeAttribute(unitNode, "multiplyCoef"), CultureInfo.InvariantCulture);
+                    um.AddCoef = Convert.ToDouble(XMLHelper.GetNodeAttribute(unitNode, "addCoef"), CultureInfo.InvariantCulture);
                     um.BaseUMRef = XMLHelper.GetNodeAttribute(unitNode, "baseUM");
                     // Any integer is cast, including values outside the defined enum members.
                     um.UMSystem = (UMSystem)Convert.ToInt16(XMLHelper.GetNodeAttribute(unitNode, "system"));

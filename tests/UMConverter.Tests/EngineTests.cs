@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -58,10 +59,20 @@ namespace UMConverter.Tests
                 "<unit name=\"Foot\" abbreviation=\"ft\" multiplyCoef=\"0.3048\" addCoef=\"0\" baseUM=\"m\" system=\"1\" category=\"Length\" />" +
                 "</units></library>");
             UMLibrary library = new UMLibrary();
-            library.LoadFromXMLFile(path);
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                library.LoadFromXMLFile(path);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
             Assert.Equal("7", library.Version);
             Assert.Same(library.GetCategoryByName("Length"), library.GetCategoryOfUnit("ft"));
             Assert.Equal(UMSystem.English, library.GetCategoryOfUnit("ft").GetUnit("ft").UMSystem);
+            Assert.Equal(0.3048, library.GetCategoryOfUnit("ft").GetUnit("ft").MultiplyCoef);
 
             File.WriteAllText(path, "<library><units /></library>");
             Assert.Throws<NullReferenceException>(() => new UMLibrary().LoadFromXMLFile(path));
