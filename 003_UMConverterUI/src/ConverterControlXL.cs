@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Data;
 using System.Reflection;
 using System.Windows.Forms;
@@ -377,7 +378,7 @@ namespace UMConverter.UI
                     Excel.Range outputRange = this.GetRange(txtOutputCellRef.Text);
                     if(outputRange!=null)
                     {
-                        string inputValue = rbInputCell.Checked ? this.txtInputCellRef.Text : this.txtNumInput.Text;
+                        string inputValue = rbInputCell.Checked ? this.txtInputCellRef.Text : this.txtNumInput.Text.Replace(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, ".");
                         outputRange.Formula = "=UMConvert(" + inputValue + ",\"" + lblFromUM.Text + "\",\"" + lblToUM.Text + "\")";
                     }
                 }

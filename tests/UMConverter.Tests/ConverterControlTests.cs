@@ -165,6 +165,20 @@ namespace UMConverter.Tests
             _control.PutFormula();
             Assert.Equal("=UMConvert(5,\"m\",\"ft\")", app.get_Range("$B$2", null).Formula);
 
+            // The formula takes a point as its decimal separator, whatever the culture the value is typed in.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Find<TextBox>("txtNumInput").Text = "-1,5";
+                _control.PutFormula();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            Assert.Equal("=UMConvert(-1.5,\"m\",\"ft\")", app.get_Range("$B$2", null).Formula);
+
             Find<RadioButton>("rbInputCell").Checked = true;
             Find<TextBox>("txtInputCellRef").Text = "$A$1";
             _control.PutFormula();
