@@ -70,9 +70,9 @@ namespace UMConverter.CustomActions
 			try
 			{
                 // Only the current user's hive is touched.
-                RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Office\Excel\AddIns", true);
-				if(key != null)
-					key.DeleteSubKeyTree("UMConverter.UMCCOMModule");
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Office\Excel\AddIns", true))
+					if(key != null)
+						key.DeleteSubKeyTree("UMConverter.UMCCOMModule");
 			}
 			catch{}
 		}
@@ -106,7 +106,9 @@ namespace UMConverter.CustomActions
 								}
 							}
 						}
+						key1.Close();
 					}
+					key.Close();
 				}
 			}
 			catch(System.Exception ex)
