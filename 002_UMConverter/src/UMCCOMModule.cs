@@ -364,6 +364,8 @@ namespace UMConverter
 			{
 				UMConverterDialog dlg = new UMConverterDialog();
 				dlg.Init(this.HostApplication);
+				if (this.nw != null)
+					this.nw.ReleaseHandle();
 				this.nw = new System.Windows.Forms.NativeWindow();
 				// The add-in runs inside the host process, so this is the host's main window
 				// handle.
@@ -392,6 +394,7 @@ namespace UMConverter
 				HelpAbout form = new HelpAbout();
 				// Unlike the converter, About is modal.
 				form.ShowDialog();
+				form.Dispose();
 			}
 			catch{}
 		}
