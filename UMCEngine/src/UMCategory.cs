@@ -97,7 +97,7 @@ namespace UMCEngine
         public Unit GetUnit(string sUnitAbbreviation)
         {
             // Throws KeyNotFoundException when the abbreviation is not in this category.
-            return (Unit)this._hUnits[sUnitAbbreviation];
+            return this._hUnits[sUnitAbbreviation];
         }
     }
 }

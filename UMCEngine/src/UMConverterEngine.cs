@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 
 namespace UMCEngine
 {
@@ -74,11 +73,6 @@ namespace UMCEngine
         /// <returns>UMCategory including their Units</returns>
         public UMCategory[] GetUMCategories()
         {
-            // The stream obtained here is not used; categories come from the cached library.
-            Assembly thisExe = System.Reflection.Assembly.GetExecutingAssembly();
-            System.IO.Stream file =
-            thisExe.GetManifestResourceStream("UnitsOfMeasure.xml");
-
             return this.UMLibrary.GetCategories();
         }
 

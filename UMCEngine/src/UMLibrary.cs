@@ -106,7 +106,7 @@ namespace UMCEngine
         public UMCategory GetCategoryByName(string sCategoryName)
         {
             // Throws KeyNotFoundException for an unknown name.
-            return (UMCategory)this._hUMCategories[sCategoryName];
+            return this._hUMCategories[sCategoryName];
         }
 
         /// <summary>
@@ -117,7 +117,7 @@ namespace UMCEngine
         public UMCategory GetCategoryOfUnit(string sUnitAbbreviation)
         {
             string sUMCategoryName = this._hGetCategoryFromUM[sUnitAbbreviation];
-            return (UMCategory)this._hUMCategories[sUMCategoryName];
+            return this._hUMCategories[sUMCategoryName];
         }
         #endregion Public methods
 
@@ -164,7 +164,7 @@ namespace UMCEngine
             if (um.Category != "")
             {
                 UMCategory umCategory;
-                if (_hUMCategories.ContainsKey(um.Category.ToString()))
+                if (_hUMCategories.ContainsKey(um.Category))
                 {
                     umCategory = _hUMCategories[um.Category];
                     umCategory.AddUnit(um);
@@ -174,11 +174,11 @@ namespace UMCEngine
                     umCategory = new UMCategory();
                     umCategory.Name = um.Category;
                     umCategory.AddUnit(um);
-                    _hUMCategories.Add(um.Category.ToString(), umCategory);
+                    _hUMCategories.Add(um.Category, umCategory);
                 }
 
                 // A duplicate abbreviation throws here, after the unit is already in its category.
-                _hGetCategoryFromUM.Add(um.Abbreviation.ToString(), um.Category.ToString());
+                _hGetCategoryFromUM.Add(um.Abbreviation, um.Category);
             }
         }
 
