@@ -566,17 +566,14 @@ namespace UMConverter.UI
         }
 
         /// <summary>
-        /// The rows are added to each list's own Items (a new ListViewItemCollection on a list view is
-        /// a separate collection under Mono).
+        /// The rows go straight into each list's Items: a ListViewItemCollection built on a list view
+        /// is a separate collection under Mono.
         /// lvTo's third subitem is the result cell that FillResults writes.
         /// </summary>
         private void InitListViews()
         {
             for (int i = 0; i < _catUnits.Length; i++)
             {
-                ListView.ListViewItemCollection lvFromItems = lvFrom.Items;
-                ListView.ListViewItemCollection lvToItems = lvTo.Items;
-                
                 UMCEngine.Unit unit = _catUnits[i];
                 if (Options.FromUMSystemFilter == UMSystem.All || Options.FromUMSystemFilter == unit.UMSystem)
                 {
@@ -584,7 +581,7 @@ namespace UMConverter.UI
                     lvItem.SubItems.Add(unit.Abbreviation);
                     lvItem.SubItems.Add(unit.UMSystem.ToString());
                     lvItem.Tag = unit;
-                    lvFromItems.Add(lvItem);
+                    lvFrom.Items.Add(lvItem);
                 }
                 if (Options.ToUMSystemFilter == UMSystem.All || Options.ToUMSystemFilter == unit.UMSystem)
                 {
@@ -592,7 +589,7 @@ namespace UMConverter.UI
                     lvItem.SubItems.Add(unit.Abbreviation);
                     lvItem.SubItems.Add(string.Empty);
                     lvItem.Tag = unit;
-                    lvToItems.Add(lvItem);
+                    lvTo.Items.Add(lvItem);
                 }
             }
             // The first row is selected by default. With no rows the unit label is blanked, and
@@ -620,9 +617,8 @@ namespace UMConverter.UI
             string selected = string.Empty;
             if (lvFrom.SelectedItems.Count > 0)
             {
-                ListViewItem item1 = lvFrom.SelectedItems[0];
                 // Every item's Tag is a Unit, set when the rows are built.
-                selected = (item1.Tag as Unit).Abbreviation;
+                selected = (lvFrom.SelectedItems[0].Tag as Unit).Abbreviation;
             }
             // Redrawing is suspended while the rows are cleared and re-added.
             lvFrom.BeginUpdate();
@@ -631,8 +627,6 @@ namespace UMConverter.UI
 
             for (int i = 0; i < _catUnits.Length; i++)
             {
-                ListView.ListViewItemCollection lvFromItems = lvFrom.Items;
-
                 UMCEngine.Unit unit = _catUnits[i];
                 if (Options.FromUMSystemFilter == UMSystem.All || Options.FromUMSystemFilter == unit.UMSystem)
                 {
@@ -640,7 +634,7 @@ namespace UMConverter.UI
                     lvItem.SubItems.Add(unit.Abbreviation);
                     lvItem.SubItems.Add(unit.UMSystem.ToString());
                     lvItem.Tag = unit;
-                    lvFromItems.Add(lvItem);
+                    lvFrom.Items.Add(lvItem);
                     // recupera il valore foco
                     if (!selected.Equals(string.Empty) && unit.Abbreviation.Equals(selected))
                         lvItem.Selected = true;
@@ -664,8 +658,7 @@ namespace UMConverter.UI
             string selected = string.Empty;
             if (lvTo.SelectedItems.Count > 0)
             {
-                ListViewItem item1 = lvTo.SelectedItems[0];
-                selected = (item1.Tag as Unit).Abbreviation;
+                selected = (lvTo.SelectedItems[0].Tag as Unit).Abbreviation;
             }
 
             lvTo.BeginUpdate();
@@ -674,8 +667,6 @@ namespace UMConverter.UI
 
             for (int i = 0; i < _catUnits.Length; i++)
             {
-                ListView.ListViewItemCollection lvToItems = lvTo.Items;
-
                 UMCEngine.Unit unit = _catUnits[i];
                 if (Options.ToUMSystemFilter == UMSystem.All || Options.ToUMSystemFilter == unit.UMSystem)
                 {
@@ -683,7 +674,7 @@ namespace UMConverter.UI
                     lvItem.SubItems.Add(unit.Abbreviation);
                     lvItem.SubItems.Add(string.Empty);
                     lvItem.Tag = unit;
-                    lvToItems.Add(lvItem);
+                    lvTo.Items.Add(lvItem);
                     // recupera il valore foco
                     if (!selected.Equals(string.Empty) && unit.Abbreviation.Equals(selected))
                         lvItem.Selected = true;
@@ -710,10 +701,10 @@ namespace UMConverter.UI
 
             foreach (ListViewItem item in lv.Items)
             {
-                UMCEngine.Unit unit1 = item.Tag as UMCEngine.Unit;
-                if (unit1 != null)
+                UMCEngine.Unit itemUnit = item.Tag as UMCEngine.Unit;
+                if (itemUnit != null)
                 {
-                    if (unit1.Name == unit.Name)
+                    if (itemUnit.Name == unit.Name)
                     {
                         item.Selected = true;
                         item.EnsureVisible();
@@ -886,32 +877,32 @@ namespace UMConverter.UI
         protected virtual void FillResults(bool clear)
         {
             lvTo.BeginUpdate();
-            foreach (ListViewItem item1 in lvTo.Items)
+            foreach (ListViewItem item in lvTo.Items)
             {
                 if (clear)
                 {
-                    item1.SubItems[2].Text = "";
+                    item.SubItems[2].Text = "";
                     continue;
                 }
                 else
                 {
-                    UMCEngine.Unit unit1 = item1.Tag as UMCEngine.Unit;
-                    if (unit1 != null)
+                    UMCEngine.Unit unit = item.Tag as UMCEngine.Unit;
+                    if (unit != null)
                     {
                         try
                         {
                             // The input is parsed on every row with the current culture. Text that
                             // is not a number, such as "-", throws, and the exception message is
                             // shown in each result cell instead of a value.
-                            double val = _umEngine.UMConvert(double.Parse(txtNumInput.Text), lblFromUM.Text, unit1.Abbreviation);
+                            double val = _umEngine.UMConvert(double.Parse(txtNumInput.Text), lblFromUM.Text, unit.Abbreviation);
                             // The value is shown with group separators and up to 12 decimals,
                             // without trailing zeros. For example, 1234.5 gives "1,234.5" in an
                             // English culture, and 2.0 gives "2".
-                            item1.SubItems[2].Text = string.Format("{0:#,0.############}", val);
+                            item.SubItems[2].Text = string.Format("{0:#,0.############}", val);
                         }
                         catch(Exception ex)
                         {
-                            item1.SubItems[2].Text = ex.Message;
+                            item.SubItems[2].Text = ex.Message;
                         }
                     }
                 }

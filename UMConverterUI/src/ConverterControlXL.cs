@@ -360,8 +360,7 @@ namespace UMConverter.UI
 
         private double GetExcelRangeValue(string range)
         {
-            double value = (double)_xlApp.get_Range(range, _missingParam).Value;
-            return value;
+            return (double)_xlApp.get_Range(range, _missingParam).Value;
         }
 
         private Excel.Range GetRange(string range)

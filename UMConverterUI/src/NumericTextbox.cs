@@ -13,7 +13,7 @@ namespace UMConverter.UI
 			char separator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator.ToCharArray()[0];
 			if (Char.IsDigit(e.KeyChar)
 				|| Char.IsControl(e.KeyChar)
-				|| e.KeyChar == 0x08
+				|| e.KeyChar == (char)Keys.Back
 				|| e.KeyChar.ToString() == "-" &&
 				this.SelectionStart == 0 ||
 				e.KeyChar == separator && this.Text.IndexOf(separator) == -1)

@@ -58,12 +58,12 @@ namespace UMConverter.UI
                         toRead = streamReader.ReadLine();
                         // Enum.Parse throws on a missing or unknown name; the catch below then
                         // leaves this filter and any later one at their current values.
-                        Options.FromUMSystemFilter = (global::UMCEngine.UMSystem)Enum.Parse
-                            (typeof(global::UMCEngine.UMSystem), toRead, true);
+                        Options.FromUMSystemFilter = (UMSystem)Enum.Parse
+                            (typeof(UMSystem), toRead, true);
                         
                         toRead = streamReader.ReadLine();                        
-                        Options.ToUMSystemFilter = (global::UMCEngine.UMSystem)Enum.Parse
-                            (typeof(global::UMCEngine.UMSystem), toRead, true);
+                        Options.ToUMSystemFilter = (UMSystem)Enum.Parse
+                            (typeof(UMSystem), toRead, true);
                     }
                     catch(Exception) {}
                     finally
