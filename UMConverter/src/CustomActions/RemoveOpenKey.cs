@@ -91,22 +91,22 @@ namespace UMConverter.CustomActions
 				{
 					string[] valNames;
 					string sValue;
-					RegistryKey key1 = key.OpenSubKey("Options", true);
-					if(key1 != null)
+					RegistryKey optionsKey = key.OpenSubKey("Options", true);
+					if(optionsKey != null)
 					{
-						valNames = key1.GetValueNames();
+						valNames = optionsKey.GetValueNames();
 						if(valNames != null)
 						{
 							for(int i = 0; i < valNames.Length; i++)
 							{
-								sValue = key1.GetValue(valNames[i]).ToString();
+								sValue = optionsKey.GetValue(valNames[i]).ToString();
 								if (valNames[i].IndexOf("OPEN") >= 0 && sValue.IndexOf(@"adxloader.UMConverter.dll") >= 0)
 								{
-									key1.DeleteValue(valNames[i]);
+									optionsKey.DeleteValue(valNames[i]);
 								}
 							}
 						}
-						key1.Close();
+						optionsKey.Close();
 					}
 					key.Close();
 				}
